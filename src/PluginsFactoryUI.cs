@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 using AutoMate.Plugins;
 using AutoMate.Plugins.UI;
@@ -280,13 +281,9 @@ namespace AutoMate.PluginsFactory.UI
                     // the result is returned without passing through any plugin's own upgrade.
                     if (LegacyAML.Contains("AMFTP ACTIVITY=\"upload\"") && !LegacyAML.Contains("V100052=\"YES\""))
                     {
-                        // Swaps SOURCE and DEST through a temporary name. Doing the two
-                        // replacements directly would turn both into the same word. The
-                        // replacement is plain text over the whole AML, so any attribute or value
-                        // holding these words is swapped too.
-                        LegacyAML = LegacyAML.Replace("SOURCE", "TEMPSOURCE");
-                        LegacyAML = LegacyAML.Replace("DEST", "SOURCE");
-                        LegacyAML = LegacyAML.Replace("TEMPSOURCE", "DEST");
+                        // Swaps SOURCE and DEST in one pass outside the quoted values, so the
+                        // attribute names are swapped and the user's values are kept as they are.
+                        LegacyAML = Regex.Replace(LegacyAML, "\"[^\"]*\"|SOURCE|DEST", m => m.Value == "SOURCE" ? "DEST" : m.Value == "DEST" ? "SOURCE" : m.Value);
                         return LegacyAML;
                     }
                 }
@@ -530,9 +527,10 @@ namespace AutoMate.PluginsFactory.UI
 
         public Tuple<ActionInfo, ActionPresentation> GetActionData(string actionTag)
         {
-            // Throws NullReferenceException for an unknown tag because pres is not checked. Unlike
-            // the COM-facing methods, there is no catch here.
+            // Returns null for an unknown tag, as for a tag that the plugin does not list.
             AmPresentation pres = FindAmPresentation(actionTag);
+            if (pres == null)
+                return null;
             foreach (var ai in pres.Actions)
             {
                 // Tags are compared case-insensitively here too, using ToLower.

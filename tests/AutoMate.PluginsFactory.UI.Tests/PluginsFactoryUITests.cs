@@ -157,7 +157,7 @@ namespace AutoMate.PluginsFactory.UI.Tests
             Assert.Equal("AMCOMPUTER", data.Item1.Tag);
             Assert.Equal("LIC-COMPUTER", data.Item1.GetMetadata().LicenseId);
             Assert.Equal(32, data.Item2.ActionIcon32.Width);
-            Assert.Throws<NullReferenceException>(() => factory.GetActionData("AMZIP"));
+            Assert.Null(factory.GetActionData("AMZIP"));
         }
 
         [Fact]
@@ -186,7 +186,7 @@ namespace AutoMate.PluginsFactory.UI.Tests
         }
 
         [Theory]
-        [InlineData(FtpUpload, 10, 0, 0, "<AMFTP ACTIVITY=\"upload\" DEST=\"a.txt\" SOURCE=\"/in/a.txt\" />")]
+        [InlineData("<AMFTP ACTIVITY=\"upload\" SOURCE=\"C:\\DEST\\a.txt\" DEST=\"/SOURCE/a.txt\" />", 10, 0, 0, "<AMFTP ACTIVITY=\"upload\" DEST=\"C:\\DEST\\a.txt\" SOURCE=\"/SOURCE/a.txt\" />")]
         [InlineData("<AMFTP ACTIVITY=\"upload\" SOURCE=\"a.txt\" DEST=\"/in/a.txt\" V100052=\"YES\" />", 10, 0, 0, "")]
         [InlineData(FtpUpload, 10, 0, 1, "")]
         [InlineData("<AMSESSION ACTIVITY=\"lock\" />", 9, 0, 0, "<AMCOMPUTER ACTIVITY=\"lock\" />")]
