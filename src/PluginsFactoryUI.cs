@@ -382,10 +382,9 @@ namespace AutoMate.PluginsFactory.UI
         {
             // The outputs stay 0 for an unknown tag or when the plugin throws, because the null
             // amp or the exception is caught.
-            int icon = 0;
-            HIcon4848 = icon;
-            HIcon3232 = icon;
-            HIcon1616 = icon;
+            HIcon4848 = 0;
+            HIcon3232 = 0;
+            HIcon1616 = 0;
 
             try
             {
